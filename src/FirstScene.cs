@@ -1,0 +1,24 @@
+using UnityEngine;
+
+public class FirstScene : MonoBehaviour
+{
+    // Use this for initialization
+    void Start ()
+    {
+    
+    }
+    
+    // Update is called once per frame
+	void Update ()
+    {
+	    if (Input.GetKeyDown(KeyCode.Escape))
+        {
+            Application.Quit();
+        }
+	}
+
+    public void Play()
+    {
+        Application.LoadLevel("LevelSelect");
+    }
+}
