@@ -1,0 +1,58 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The engine's state is static: one test at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Runs the example host in this process, as a player types at it.
+/// </summary>
+static class Host
+{
+    /// <summary>
+    /// Starts the program on PlayerPrefs holding only the given "key=value" lines, runs the
+    /// commands and returns what it printed. The game's objects stay for the test to read.
+    /// </summary>
+    public static string Run(string commands, params string[] prefs)
+    {
+        File.WriteAllLines(PlayerPrefs.File, prefs);
+        return Restart(commands);
+    }
+
+    /// <summary>
+    /// Starts the program again, keeping the saved PlayerPrefs.
+    /// </summary>
+    public static string Restart(string commands, params string[] args) =>
+        Capture(() => Program.Run(new StringReader(commands.Replace(';', '\n')), args));
+
+    /// <summary>
+    /// Runs the game on for that long.
+    /// </summary>
+    public static string Wait(float seconds) => Capture(() =>
+    {
+        for (int i = (int)Math.Round(seconds * 50); i > 0; i--)
+            Engine.Frame();
+    });
+
+    static string Capture(Action run)
+    {
+        TextWriter stdout = Console.Out;
+        var output = new StringWriter();
+        Console.SetOut(output);
+        try
+        {
+            run();
+        }
+        finally
+        {
+            Console.SetOut(stdout);
+        }
+        return output.ToString();
+    }
+
+    public static T Find<T>(string name = null) where T : Component =>
+        UnityEngine.Object.FindObjectsOfType<T>().First(c => name == null || c.gameObject.name == name);
+}
