@@ -15,41 +15,44 @@ public static class Program
         Scenes.Register(args.Contains("--tilt"));
         Engine.LoadScene("FirstScene");
         for (string line; !Engine.quit && (line = input.ReadLine()) != null;)
-        {
-            string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-            string arg = words.Length > 1 ? words[1] : "";
-            switch (words.FirstOrDefault())
-            {
-                case "press":
-                    Input.Press(Enum.Parse<KeyCode>(arg));
-                    break;
-                case "release":
-                    Input.Release(Enum.Parse<KeyCode>(arg));
-                    break;
-                case "tilt":
-                    Input.acceleration = new Vector3(float.Parse(arg, CultureInfo.InvariantCulture), 0, 0);
-                    break;
-                case "tap":
-                    Scenes.Tap(arg);
-                    break;
-                case "wait":
-                    for (int i = (int)Math.Round(50 * double.Parse(arg, CultureInfo.InvariantCulture)); i > 0 && !Engine.quit; i--)
-                        Engine.Frame();
-                    break;
-                case "show":
-                    Scenes.Show();
-                    break;
-                case "scene":
-                    Engine.LoadScene(arg);
-                    break;
-                case null:
-                    break;
-                default:
-                    Console.WriteLine("Unknown command: " + line);
-                    break;
-            }
-        }
+            Execute(line);
         if (Engine.quit)
             Console.WriteLine("Quit");
+    }
+
+    public static void Execute(string line)
+    {
+        string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        string arg = words.Length > 1 ? words[1] : "";
+        switch (words.FirstOrDefault())
+        {
+            case "press":
+                Input.Press(Enum.Parse<KeyCode>(arg));
+                break;
+            case "release":
+                Input.Release(Enum.Parse<KeyCode>(arg));
+                break;
+            case "tilt":
+                Input.acceleration = new Vector3(float.Parse(arg, CultureInfo.InvariantCulture), 0, 0);
+                break;
+            case "tap":
+                Scenes.Tap(arg);
+                break;
+            case "wait":
+                for (int i = (int)Math.Round(50 * double.Parse(arg, CultureInfo.InvariantCulture)); i > 0 && !Engine.quit; i--)
+                    Engine.Frame();
+                break;
+            case "show":
+                Scenes.Show();
+                break;
+            case "scene":
+                Engine.LoadScene(arg);
+                break;
+            case null:
+                break;
+            default:
+                Console.WriteLine("Unknown command: " + line);
+                break;
+        }
     }
 }

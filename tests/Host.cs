@@ -29,12 +29,12 @@ static class Host
         Capture(() => Program.Run(new StringReader(commands.Replace(';', '\n')), args));
 
     /// <summary>
-    /// Runs the game on for that long.
+    /// Goes on with more commands in the program started last.
     /// </summary>
-    public static string Wait(float seconds) => Capture(() =>
+    public static string Do(string commands) => Capture(() =>
     {
-        for (int i = (int)Math.Round(seconds * 50); i > 0; i--)
-            Engine.Frame();
+        foreach (string line in commands.Split(';'))
+            Program.Execute(line);
     });
 
     static string Capture(Action run)
