@@ -37,7 +37,7 @@ static class Host
             Program.Execute(line);
     });
 
-    static string Capture(Action run)
+    public static string Capture(Action run)
     {
         TextWriter stdout = Console.Out;
         var output = new StringWriter();
