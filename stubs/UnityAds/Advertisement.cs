@@ -6,8 +6,7 @@ namespace UnityEngine.Advertisements
     public enum ShowResult
     {
         Finished,
-        Skipped,
-        Failed
+        Skipped
     }
 
     public static class Advertisement
