@@ -53,6 +53,10 @@ static class Host
         return output.ToString();
     }
 
+    public static GameController Game => Find<GameController>();
+
+    public static void Place(Component c, float x, float z) => c.transform.position = new Vector3(x, 0, z);
+
     public static T Find<T>(string name = null) where T : Component =>
         UnityEngine.Object.FindObjectsOfType<T>().First(c => name == null || c.gameObject.name == name);
 }

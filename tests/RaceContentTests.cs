@@ -4,10 +4,7 @@ using Xunit;
 
 public class RaceContentTests
 {
-    static GameController Game => Host.Find<GameController>();
     static Biker BikerOf(MotoAI moto) => moto.GetComponentInChildren<Biker>();
-
-    static void Place(Component c, float x, float z) => c.transform.position = new Vector3(x, 0, z);
 
     /// <summary>
     /// A race whose rivals are taken far ahead, each alone.
@@ -17,7 +14,7 @@ public class RaceContentTests
         Host.Run("scene Game;wait 0.1");
         MotoAI[] rivals = Object.FindObjectsOfType<MotoAI>().Where(m => m.AI).ToArray();
         for (int i = 0; i < rivals.Length; i++)
-            Place(rivals[i], 0, 5000 + 100 * i);
+            Host.Place(rivals[i], 0, 5000 + 100 * i);
         return rivals;
     }
 
@@ -29,17 +26,17 @@ public class RaceContentTests
         MotoAI[] rivals = RaceWithRivalsApart();
         MotoAI ai = rivals[0], other = rivals[1];
         Car car = NewCar();
-        Place(ai, -5, 5000);
-        Place(car, -5, 5020);
+        Host.Place(ai, -5, 5000);
+        Host.Place(car, -5, 5020);
         Host.Do("wait 0.5");
         Assert.Same(car.GetComponent<Obstacle>(), ai.firstObstacle);
         Assert.True(ai.transform.position.x > -4.95f);
-        Place(car, 0, 100000);
+        Host.Place(car, 0, 100000);
         Host.Do("wait 0.02");
         Assert.Null(ai.firstObstacle);
 
         Vector3 p = ai.transform.position;
-        Place(other, p.x + 0.5f, p.z + 0.6f);
+        Host.Place(other, p.x + 0.5f, p.z + 0.6f);
         Host.Do("wait 0.1");
         Assert.Same(BikerOf(other).transform, ai.target);
         Assert.Contains("AttackRight", ai.GetComponent<Animator>().triggers);
@@ -53,19 +50,19 @@ public class RaceContentTests
     {
         MotoAI[] rivals = RaceWithRivalsApart();
         MotoAI ai = rivals[0];
-        Place(rivals[1], 0, 5005);
+        Host.Place(rivals[1], 0, 5005);
         Host.Do("wait 0.02");
-        Place(rivals[2], 0, 5003);
+        Host.Place(rivals[2], 0, 5003);
         Host.Do("wait 0.02");
         Assert.Same(BikerOf(rivals[1]).transform, ai.target);
 
-        Place(rivals[3], ai.transform.position.x + 0.5f, 6000);
-        Place(ai, ai.transform.position.x, 6000);
+        Host.Place(rivals[3], ai.transform.position.x + 0.5f, 6000);
+        Host.Place(ai, ai.transform.position.x, 6000);
         Host.Do("wait 0.02");
         Assert.True(ai.avoiding);
         Assert.Same(rivals[3].transform, ai.avoidingObstacle);
 
-        Place(ai, 0, -500);
+        Host.Place(ai, 0, -500);
         ai.nitroStock = 0;
         Host.Do("wait 0.1");
         Assert.InRange(ai.nitroStock, 4.8f, 5f);
@@ -78,18 +75,18 @@ public class RaceContentTests
     public void SwungWeaponTakesALifeOncePerHalfSecondAndCrashesAtZero()
     {
         MotoAI[] rivals = RaceWithRivalsApart();
-        MotoAI player = Game.player, rival = rivals[0];
+        MotoAI player = Host.Game.player, rival = rivals[0];
         BikerOf(rival).lifes = 2;
         Vector3 p = player.transform.position;
-        Place(rival, p.x + 0.8f, p.z + 0.5f);
+        Host.Place(rival, p.x + 0.8f, p.z + 0.5f);
         Host.Do("press RightArrow;wait 0.04");
         Assert.Equal(1, BikerOf(rival).lifes);
         Assert.Contains("Hit1", rival.GetComponent<Animator>().triggers);
 
-        Place(rival, 0, 7000);
+        Host.Place(rival, 0, 7000);
         Host.Do("wait 0.02");
         p = player.transform.position;
-        Place(rival, p.x + 0.8f, p.z + 0.5f);
+        Host.Place(rival, p.x + 0.8f, p.z + 0.5f);
         Host.Do("wait 0.04");
         Assert.Equal(1, BikerOf(rival).lifes);
 
@@ -105,11 +102,11 @@ public class RaceContentTests
     public void ShotHitsTheBikerNearestThePlayerUnderTheAimWhileAmmoLasts()
     {
         MotoAI[] rivals = RaceWithRivalsApart();
-        MotoAI player = Game.player;
+        MotoAI player = Host.Game.player;
         ShotTargetSeeker seeker = Host.Find<ShotTargetSeeker>();
         float z = player.transform.position.z;
-        Place(rivals[0], 3, z + 20);
-        Place(rivals[1], -3, z + 14);
+        Host.Place(rivals[0], 3, z + 20);
+        Host.Place(rivals[1], -3, z + 14);
         BikerOf(rivals[1]).lifes = 2;
         Host.Do("wait 0.6");
         Assert.Equal(player.transform.position.z + 18, seeker.transform.position.z, 2);
@@ -132,7 +129,7 @@ public class RaceContentTests
     public void PlayerCollectsPickupsAndRivalsDoNot()
     {
         MotoAI[] rivals = RaceWithRivalsApart();
-        MotoAI player = Game.player;
+        MotoAI player = Host.Game.player;
         Biker me = BikerOf(player);
         Transform[] pickups = Host.Find<RoadCreator>().bonusPrefs;
         Transform missed = Object.Instantiate(pickups[0]);
@@ -152,7 +149,7 @@ public class RaceContentTests
     public void RoadAndTrafficKeepAheadOfThePlayerAndGoBehindIt()
     {
         Host.Run("scene Game;wait 0.02");
-        float z = Game.player.transform.position.z;
+        float z = Host.Game.player.transform.position.z;
         Car car = Object.FindObjectsOfType<Car>().Single();
         Assert.Equal(z + 200, car.transform.position.z, 0);
         Assert.Equal(z + 250, Object.FindObjectsOfType<Ammo>().Concat<Component>(Object.FindObjectsOfType<Nitro>()).Concat(Object.FindObjectsOfType<Lifes>()).Single().transform.position.z, 0);
@@ -160,7 +157,7 @@ public class RaceContentTests
         Assert.Equal(z + 210, car.transform.position.z, 0);
 
         Host.Do("wait 8");
-        z = Game.player.transform.position.z;
+        z = Host.Game.player.transform.position.z;
         float[] pieces = Object.FindObjectsOfType<RoadDistance>().Where(r => r.length == 50).Select(r => r.transform.position.z).ToArray();
         Assert.True(pieces.Max() + 50 >= z + 200);
         Assert.True(pieces.Min() + 60 >= z);

@@ -4,10 +4,7 @@ using Xunit;
 
 public class RaceTests
 {
-    static GameController Game => Host.Find<GameController>();
     static MotoAI[] Rivals => Object.FindObjectsOfType<MotoAI>().Where(m => m.AI).ToArray();
-
-    static void Place(Component c, float x, float z) => c.transform.position = new Vector3(x, 0, z);
 
     [Fact]
     public void OpenIconSavesLevelAndLoadsGameThroughTheLoadingBar()
@@ -16,26 +13,26 @@ public class RaceTests
         Assert.Contains("loadMenu shown", output);
         Assert.Contains("loadBar bar: 0.25", output);
         Assert.Equal(1, PlayerPrefs.GetInt("levelNum"));
-        Assert.NotNull(Game);
+        Assert.NotNull(Host.Game);
     }
 
     [Fact]
     public void RaceSetUpFollowsLevelSpeedAndHealth()
     {
         Host.Run("scene Game;wait 0.02", "levelNum=2", "speed=22", "health=5");
-        Assert.Equal(2000, Game.finish.transform.position.z);
-        Assert.Equal(22, Game.player.speed);
-        Assert.Equal(27.5f, Game.player.nitroSpeed);
+        Assert.Equal(2000, Host.Game.finish.transform.position.z);
+        Assert.Equal(22, Host.Game.player.speed);
+        Assert.Equal(27.5f, Host.Game.player.nitroSpeed);
         Assert.Equal(11, Object.FindObjectsOfType<MotoAI>().Length);
         Assert.All(Rivals, r => Assert.InRange(r.speed, 20f, 22f));
-        Assert.Equal(5, Game.me.lifes);
+        Assert.Equal(5, Host.Game.me.lifes);
     }
 
     [Fact]
     public void ThePlayerRidesSteersBurnsNitroAndSwings()
     {
         Host.Run("scene Game;wait 1");
-        MotoAI player = Game.player;
+        MotoAI player = Host.Game.player;
         Assert.InRange(player.transform.position.z, 10f, 11f);
         Host.Do("press D;press LeftShift;press RightArrow;wait 0.1");
         Assert.True(player.rightWeapon.activeSelf);
@@ -50,7 +47,7 @@ public class RaceTests
     public void ButtonsAndTiltSteerAndBurnAndSwingsKeepTheirCooldown()
     {
         Host.Restart("scene Game;wait 0.1;tilt -1;tap NitroOn;wait 0.5;tap NitroOff;tap AttackLeft;wait 0.1;tap AttackRight", "--tilt");
-        MotoAI player = Game.player;
+        MotoAI player = Host.Game.player;
         Assert.True(player.transform.position.x < -1);
         Assert.InRange(player.nitroStock, 4.4f, 4.6f);
         Assert.True(player.leftWeapon.activeSelf);
@@ -63,17 +60,17 @@ public class RaceTests
     public void PlacesFollowDistanceAndTheArrowTheNearestRivalBehind()
     {
         Host.Run("scene Game;wait 0.1");
-        MotoAI player = Game.player;
+        MotoAI player = Host.Game.player;
         float z = player.transform.position.z;
         for (int i = 0; i < Rivals.Length; i++)
-            Place(Rivals[i], 0, z + 100 + 10 * i);
-        Place(Rivals[0], 5, z - 8);
+            Host.Place(Rivals[i], 0, z + 100 + 10 * i);
+        Host.Place(Rivals[0], 5, z - 8);
         Host.Do("wait 0.1");
         Assert.Equal(6, player.place);
         Assert.Equal(7, Rivals[0].place);
         Arrow arrow = Host.Find<Arrow>();
         Assert.True(arrow.GetComponent<RectTransform>().anchoredPosition.x > 400);
-        Place(Rivals[0], 0, z - 20);
+        Host.Place(Rivals[0], 0, z - 20);
         Host.Do("wait 0.1");
         Assert.False(arrow.gameObject.activeSelf);
     }
@@ -82,7 +79,7 @@ public class RaceTests
     public void HudBarsFollowLifesAndNitro()
     {
         Host.Run("scene Game;wait 0.1;press LeftShift;wait 1");
-        Game.me.Shoted(1);
+        Host.Game.me.Shoted(1);
         string output = Host.Do("wait 0.02;show");
         Assert.Contains("hp bar: 0.67", output);
         Assert.Contains("nitro bar: 0.80", output);
@@ -92,7 +89,7 @@ public class RaceTests
     public void CrossingTheFinishPaysOnceAfterThreeSeconds()
     {
         Host.Run("scene Game;wait 0.1", "levelNum=1", "balance=50");
-        Place(Game.player, 0, 1495);
+        Host.Place(Host.Game.player, 0, 1495);
         Host.Do("wait 1");
         Assert.Equal(50, PlayerPrefs.GetInt("balance"));
         string output = Host.Do("wait 2.5;show;wait 1");
@@ -106,9 +103,9 @@ public class RaceTests
     public void FinishingFourthOrLowerShowsTheFailMenuAndNoNegativePay()
     {
         Host.Run("scene Game;wait 0.1", "balance=50");
-        Place(Game.player, 0, 995);
+        Host.Place(Host.Game.player, 0, 995);
         foreach (MotoAI rival in Rivals.Take(5))
-            Place(rival, 0, 1100);
+            Host.Place(rival, 0, 1100);
         string output = Host.Do("wait 4;show");
         Assert.Contains("placeText: 6 place! 0$", output);
         Assert.Contains("failMenu shown", output);
@@ -120,8 +117,8 @@ public class RaceTests
     public void ThePlayersCrashFailsTheRaceAndRestartGoesBackToLevelSelect()
     {
         Host.Run("scene Game;wait 0.1");
-        MotoAI player = Game.player;
-        Game.me.Shoted(3);
+        MotoAI player = Host.Game.player;
+        Host.Game.me.Shoted(3);
         string output = Host.Do("wait 1.9;show");
         Assert.DoesNotContain("failMenu", output);
         output = Host.Do("wait 0.2;show");

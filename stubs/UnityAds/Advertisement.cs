@@ -11,7 +11,7 @@ namespace UnityEngine.Advertisements
 
     public static class Advertisement
     {
-        public static bool isInitialized { get; private set; }
+        static bool isInitialized;
 
         public static void Initialize(string gameId)
         {

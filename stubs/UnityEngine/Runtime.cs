@@ -76,6 +76,9 @@ namespace UnityEngine
     /// </summary>
     public static class PlayerPrefs
     {
+        /// <summary>
+        /// The host's: the file's name.
+        /// </summary>
         public const string File = "PlayerPrefs.txt";
         static Dictionary<string, int> values = new Dictionary<string, int>();
 
