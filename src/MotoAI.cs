@@ -47,7 +47,7 @@ public class MotoAI : MonoBehaviour {
 
 	public Transform target;
 	public Obstacle firstObstacle;
-	private float firstObstDist;
+	private float firstObstDist = 100;
 	public bool avoiding;
 	public Transform avoidingObstacle;
 

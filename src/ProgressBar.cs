@@ -32,10 +32,10 @@ public class ProgressBar : MonoBehaviour
         if (horizontal)
             mask.anchorMax = new Vector2(normalized, 1f);
         else
-            mask.anchorMax = new Vector2(0, normalized);
+            mask.anchorMax = new Vector2(1f, normalized);
 
         mask.sizeDelta = new Vector2(0, 0);
-        mask.localPosition = new Vector3(mask.rect.width / 2 - parentRT.rect.width / 2, 0, 0);
+        mask.localPosition = new Vector3(mask.rect.width / 2 - parentRT.rect.width / 2, mask.rect.height / 2 - parentRT.rect.height / 2, 0);
     }
 
     public void SetMax(float newMax)

@@ -55,6 +55,10 @@ public class RaceContentTests
         Host.Place(rivals[2], 0, 5003);
         Host.Do("wait 0.02");
         Assert.Same(BikerOf(rivals[1]).transform, ai.target);
+        Vector3 p = ai.transform.position;
+        Host.Place(rivals[1], p.x + 0.5f, p.z + 0.6f);
+        Host.Do("wait 0.1");
+        Assert.Contains("AttackRight", ai.GetComponent<Animator>().triggers);
 
         Host.Place(rivals[3], ai.transform.position.x + 0.5f, 6000);
         Host.Place(ai, ai.transform.position.x, 6000);

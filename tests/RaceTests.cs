@@ -83,6 +83,14 @@ public class RaceTests
         string output = Host.Do("wait 0.02;show");
         Assert.Contains("hp bar: 0.67", output);
         Assert.Contains("nitro bar: 0.80", output);
+
+        ProgressBar hp = Host.Game.hp;
+        hp.horizontal = false;
+        hp.SetVal(1);
+        Rect bar = hp.GetComponent<RectTransform>().rect, fill = hp.mask.rect;
+        Assert.Equal(bar.width, fill.width);
+        Assert.Equal(bar.height / 3, fill.height, 3);
+        Assert.Equal((fill.height - bar.height) / 2, hp.mask.localPosition.y, 3);
     }
 
     [Fact]
