@@ -312,9 +312,8 @@ public class MotoAI : MonoBehaviour {
 				turningRight = false;
 			}
 		
-			// This is the forward distance to the target, not an angle.
-			float angle = Vector3.Dot(bike.rotation * bike.forward, delta);
-			if (angle > 0.5f) {
+			float ahead = Vector3.Dot(bike.rotation * bike.forward, delta);
+			if (ahead > 0.5f) {
 
 				nitro = true;
 			}
@@ -324,7 +323,7 @@ public class MotoAI : MonoBehaviour {
 		
 			// The AI strikes only with the target within 1 unit ahead and 1 sideways, and its
 			// cooldown is 1 s.
-			if (angle < 1 && angle > 0 && x > -1 && x < 1 && attackTimer <= 0) {
+			if (ahead < 1 && ahead > 0 && x > -1 && x < 1 && attackTimer <= 0) {
 				if (x > 0) {
 					attackTimer = 1;
 					timer = 0.35f;
@@ -430,11 +429,11 @@ public class MotoAI : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// l at or below 0 crashes the bike and d adds 2*d sideways velocity. Other values only play a
-	/// hit animation.
+	/// lifes at or below 0 crashes the bike and hand adds 2*hand sideways velocity. Other values
+	/// only play a hit animation.
 	/// </summary>
-	public void Hit(float l, int d) {
-		if (l <= 0) {
+	public void Hit(float lifes, int hand) {
+		if (lifes <= 0) {
 			if (animator != null) {
 				animator.SetTrigger("Crash");
 			}
@@ -443,7 +442,7 @@ public class MotoAI : MonoBehaviour {
 			currentSpeed = 0;
 			crashTimer = 2;
 			if (rb != null) {
-				rb.velocity = 2*d * transform.right + rb.velocity;
+				rb.velocity = 2*hand * transform.right + rb.velocity;
 				rb.isKinematic = true;
 			}
 		}
