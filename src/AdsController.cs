@@ -21,7 +21,7 @@ public class AdsController : MonoBehaviour
     private bool showing;
 
     // Public
-    public UnityEngine.UI.Text console;
+    public Text console;
 
     public bool useUnityAds = true;
     public float unityAdsChance = 50;
@@ -78,12 +78,11 @@ public class AdsController : MonoBehaviour
             topBanner.Destroy();
         }
 
-        string adUnitId = topBannerUnitIdAndroid;
         AdPosition position;
         if (atTop) position = AdPosition.Top;
         else position = AdPosition.Bottom;
 
-        topBanner = new BannerView(adUnitId, AdSize.Banner, position);
+        topBanner = new BannerView(topBannerUnitIdAndroid, AdSize.Banner, position);
 
         AdRequest request = new AdRequest.Builder().Build();
 
@@ -115,9 +114,7 @@ public class AdsController : MonoBehaviour
     #region LARGE BANNER
     public void InitLargeBanner()
     {
-        string adUnitId = largeBannerUnitIdAndroid;
-
-        largeBanner = new InterstitialAd(adUnitId);
+        largeBanner = new InterstitialAd(largeBannerUnitIdAndroid);
         largeBanner.AdLoaded += LargeBannerLoaded;
         largeBanner.AdOpened += LargeBannerOpened;
         largeBanner.AdFailedToLoad += LargeBannerFailedToLoad;
@@ -220,9 +217,7 @@ public class AdsController : MonoBehaviour
     // UnityAds and AdMob
     public void InitMixedBanner()
     {
-        string adUnitId = mixedBannerUnitIdAndroid;
-
-        mixedBanner = new InterstitialAd(adUnitId);
+        mixedBanner = new InterstitialAd(mixedBannerUnitIdAndroid);
         mixedBanner.AdLoaded += MixedBannerLoaded;
         mixedBanner.AdOpened += MixedBannerOpened;
         mixedBanner.AdFailedToLoad += MixedBannerFailedToLoad;

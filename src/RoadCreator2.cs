@@ -68,7 +68,6 @@ public class RoadCreator2 : MonoBehaviour {
 		GenerateAutos(10, 10);
 	}
 	public void GenerateAutos(int numF, int numB) {
-		int autos_Generated  = 0;
 		if (forwardPositions.Length > 0) {
 			float shift = carLength;
 			float roadStart = roadOne.transform.position.z;
@@ -91,8 +90,6 @@ public class RoadCreator2 : MonoBehaviour {
 				Vector3 position = new Vector3(forwardPositions[Random.Range(0, forwardPositions.Length)] + Random.Range(-(1.2f - obj.width/2), 1.2f - obj.width/2), 0, 
 				                               roadStart + 2 * (shift + 0.5f) * i + Random.Range(0f, 10f));
 				obj.transform.position = position;
-				
-				autos_Generated += 1;
 			}
 		}
 		  
@@ -117,7 +114,6 @@ public class RoadCreator2 : MonoBehaviour {
 				// Backward-lane cars face the other way.
 				obj.transform.rotation = Quaternion.Euler(0, 180, 0);
 				obj.transform.position = position;
-				autos_Generated += 1;
 			}
 		}
 		

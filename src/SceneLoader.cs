@@ -53,8 +53,7 @@ public class SceneLoader : MonoBehaviour
         AsyncOperation ao = Application.LoadLevelAsync(name);
         while (!ao.isDone)
         {
-            float p = ao.progress;
-            progress.SetVal(p);
+            progress.SetVal(ao.progress);
 
             yield return null;
         }
