@@ -87,8 +87,8 @@ public class GameController : MonoBehaviour
 
             float ps = motos[i].speed;
             // Rivals gain 1 speed per level; the player is skipped through the AI check.
-            motos[i].speed += 1f * levelNum;
-            motos[i].nitroSpeed += 1f * levelNum;
+            motos[i].speed += levelNum;
+            motos[i].nitroSpeed += levelNum;
 
             Debug.Log(motos[i].speed + " " + ps);
         }
