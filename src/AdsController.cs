@@ -89,7 +89,7 @@ public class AdsController : MonoBehaviour
         topBanner.LoadAd(request);
         topBanner.AdLoaded += TopBannerLoaded;
         topBanner.AdOpened += TopBannerOpened;
-        topBanner.AdFailedToLoad += TopBanneFailedToLoad;
+        topBanner.AdFailedToLoad += TopBannerFailedToLoad;
         topBanner.AdClosed += TopBannerClosed;
     }
 
@@ -101,7 +101,7 @@ public class AdsController : MonoBehaviour
 
     public void TopBannerOpened(object sender, System.EventArgs args) { }
 
-    public void TopBanneFailedToLoad(object sender, AdFailedToLoadEventArgs args)
+    public void TopBannerFailedToLoad(object sender, AdFailedToLoadEventArgs args)
     {
         ShowTopBanner();
     }
